@@ -370,7 +370,7 @@ namespace BrivaTra
                     {
                         using (Image img = new Bitmap(fi.FullName))
                         {
-                            using (Bitmap bmp = new Bitmap(imageList1.ImageSize.Width, imageList1.ImageSize.Height, PixelFormat.Format24bppRgb))
+                            Bitmap bmp = new Bitmap(imageList1.ImageSize.Width, imageList1.ImageSize.Height, PixelFormat.Format24bppRgb);
                             {
                                 using (Graphics g = Graphics.FromImage(bmp))
                                 {
@@ -378,8 +378,8 @@ namespace BrivaTra
                                     // aspect ratio is not kept, so a 640x480 photo becomes e.g.
                                     // 16x16.
                                     g.DrawImage(img, new Rectangle(0, 0, bmp.Width, bmp.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
-                                    // ImageList keeps its own copy, which is why bmp can be
-                                    // disposed when the using block ends.
+                                    // ImageList may read bmp again when it creates its handle,
+                                    // so bmp is not disposed.
                                     imageList1.Images.Add(bmp);
                                 }
                             }
