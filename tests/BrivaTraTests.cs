@@ -76,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ProgramOpensPersonalFolderAndShowsChosenFile()
+        public void ProgramOpensPersonalFolderAndShowsFileName()
         {
             string path = null;
             List<string> boxes = new List<string>();
