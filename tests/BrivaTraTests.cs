@@ -135,6 +135,8 @@ namespace Tests
                 shown.Add(Shown(form, 2));
                 Modal.Find<TrackBar>(form, "tracker").Value = 1;
                 shown.Add(Shown(form, 1));
+                // Browse clears the combo box; where that raises SelectedIndexChanged, the index is -1.
+                letters.SelectedIndex = -1;
                 Close(form);
             }, new List<string>());
 

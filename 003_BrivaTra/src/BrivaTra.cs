@@ -225,7 +225,7 @@ namespace BrivaTra
         private void ddLetters_SelectedIndexChanged(object sender, EventArgs e)
         {
             ddLetters.Enabled = true;
-            if (letters.Count > 0)
+            if (letters.Count > 0 && ddLetters.SelectedIndex >= 0)
                 ShowFiles(filedictionary[letters[ddLetters.SelectedIndex]]);
             else
                 ddLetters.Enabled = false;
@@ -336,7 +336,10 @@ namespace BrivaTra
                 tracker.Enabled = true;
             }
             else
+            {
                 tracker.Enabled = false;
+                lvList.Items.Clear();
+            }
         }
 
         /// <summary>
