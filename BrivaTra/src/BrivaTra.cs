@@ -34,8 +34,7 @@ namespace BrivaTra
                     // Created on first use and then reused.
                     if ((resMgr == null))
                     {
-                        global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BrivaTra.Properties.Resources", typeof(Resources).Assembly);
-                        resMgr = temp;
+                        resMgr = new global::System.Resources.ResourceManager("BrivaTra.Properties.Resources", typeof(Resources).Assembly);
                     }
                     return resMgr;
                 }
@@ -89,11 +88,10 @@ namespace BrivaTra
         {
             set 
             {
-                string path = value;
                 // An empty directory falls back to the device root "\". The setter is the only way
                 // to set the start folder.
-                if (path != string.Empty)
-                    _default_path = path;
+                if (value != string.Empty)
+                    _default_path = value;
                 else
                     _default_path = @"\";
             }
@@ -287,8 +285,7 @@ namespace BrivaTra
             // restored below.
             txPath.SelectionStart = txPath.Text.Length;
             txPath.Text = "Scanning ...";
-            string[] strings = Directory.GetFiles(path);
-            foreach (string file in strings)
+            foreach (string file in Directory.GetFiles(path))
             {
                 FileInfo fi = new FileInfo(file);
                 // Files whose extension is not in the filter are skipped and appear in no group.
@@ -305,9 +302,7 @@ namespace BrivaTra
                     }
                     else
                     {
-                        List<string> temp = filedictionary[prefix];
-                        temp.Add(file);
-                        filedictionary[prefix] = temp;
+                        filedictionary[prefix].Add(file);
                     }
                 }
             }
